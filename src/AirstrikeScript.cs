@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class AirstrikeScript : MonoBehaviour
+{
+    public void launchStrike()
+    {
+        gameObject.SetActive(true);
+        Debug.Log("Airstrike launched");
+    }
+}

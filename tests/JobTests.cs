@@ -1,0 +1,123 @@
+using System;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// Each test runs the scene as Unity would: the frames, and a button's message by SendMessage.
+public class JobTests : IDisposable
+{
+    public JobTests()
+    {
+        Constant.Current_Scene = Constant.Scenes.Gameplay;
+        Scene.Build();
+    }
+
+    public void Dispose()
+    {
+        Host.Clear();
+        GoogleIAB.approved = false;
+        GoogleIAB.supported = true;
+        GoogleIAB.owned.Clear();
+        Host.SetField(typeof(InAppHandler), "initialized", false);
+        InAppHandler.areAdsDisabled = false;
+        AdManager.AdsRemoved = false;
+        AdManager.hideAdmob();
+        Application.loadedLevelName = null;
+        Constant.totalBullets = 0;
+        Constant.isBulletsRefilled = false;
+    }
+
+    static void Press(string objectName, string message)
+    {
+        GameObject.Find(objectName).SendMessage(message);
+    }
+
+    static TextMesh Text(string objectName)
+    {
+        return GameObject.Find(objectName).GetComponent<TextMesh>();
+    }
+
+    [Fact]
+    public void Launch_LoadsTheMainMenuAdditivelyAQuarterSecondLater()
+    {
+        Host.Run(0.2f);
+        Assert.Null(Application.loadedLevelName);
+        Host.Run(0.1f);
+        Assert.Equal("MainMenu", Application.loadedLevelName);
+        Assert.NotNull(GameObject.Find("Launcher"));
+    }
+
+    [Theory]
+    [InlineData("Offer1Selected", "cos.50cash", 50)]
+    [InlineData("Offer2Selected", "cos.250cash", 250)]
+    [InlineData("Offer3Selected", "cos.500cash", 500)]
+    [InlineData("Offer4Selected", "cos.1000cash", 1000)]
+    [InlineData("Offer5Selected", "cos.2500cash", 2500)]
+    [InlineData("Offer6Selected", "cos.5000cash", 5000)]
+    public void BuyCash_UnpaidChangesNothing_PaidIsConsumedCreditedAndShown(string offer, string sku, int cash)
+    {
+        Host.Run(Host.FrameTime);
+        int before = PreferenceManager.GetCash();
+        Press("BuyCoinScreen", offer);
+        Assert.Equal(before, PreferenceManager.GetCash());
+
+        GoogleIAB.approved = true;
+        Press("BuyCoinScreen", offer);
+        Assert.Equal(before + cash, PreferenceManager.GetCash());
+        Assert.DoesNotContain(sku, GoogleIAB.owned);
+        Assert.Equal((before + cash).ToString(), Text("BuyCoinScreen").text);
+        Assert.Equal((before + cash).ToString(), GameObject.Find("BuyCoinScreen").GetComponent<InAppScreenHandler>().containerCurrency.text);
+    }
+
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void BuyCoinScreen_ShowsTheCash_BackGoesToTheStoreWithTheBannerUnlessAdsAreRemoved(bool adsRemoved)
+    {
+        PreferenceManager.addCash(10);
+        AdManager.AdsRemoved = adsRemoved;
+        Host.Run(Host.FrameTime);
+        Assert.Equal(Constant.Scenes.BuyCoin, Constant.Current_Scene);
+        Assert.Equal(PreferenceManager.GetCash().ToString(), Text("BuyCoinScreen").text);
+
+        Press("BuyCoinScreen", "BackButtonPressed");
+        Assert.Equal(Constant.Scenes.Store, Constant.Current_Scene);
+        Assert.Null(GameObject.Find("BuyCoinScreen"));
+        Assert.Equal(PreferenceManager.GetCash().ToString(), Text("MainContainer").text);
+        Assert.Equal(!adsRemoved, AdMobBanner.showing);
+    }
+
+    [Fact]
+    public void PauseMenu_HidesTheButtonsAndShowsScoreAndLevel_ResumeBringsTheButtonsBack()
+    {
+        Constant.totalScore = 1200;
+        Host.Run(Host.FrameTime);
+        Assert.Null(GameObject.Find("ButtonPause"));
+        Assert.Null(GameObject.Find("btnHunter"));
+        Assert.Equal("1200", Text("txtScore").text);
+        Assert.Equal("1", Text("txtLevel").text);
+
+        Constant.isGamePaused = true;
+        Press("PauseMenu", "onResumePressed");
+        Assert.NotNull(GameObject.Find("ButtonPause"));
+        Assert.NotNull(GameObject.Find("btnHunter"));
+        Assert.Null(GameObject.Find("PauseMenu"));
+        Assert.False(Constant.isGamePaused);
+        Assert.Equal(Constant.Scenes.Gameplay, Constant.Current_Scene);
+    }
+
+    [Theory]
+    [InlineData("onBackPressed", "LevelSelect")]
+    [InlineData("onRetryPressed", "ep1lvl1")]
+    [InlineData("onResumePressedFromStore", "ep1lvl1")]
+    public void PauseMenu_LoadsTheLevelAndKeepsOnlyTheInAppHandler(string button, string level)
+    {
+        Host.Run(Host.FrameTime);
+        Press("PauseMenu", button);
+        Host.Run(1.5f);
+        Assert.Equal(level, Application.loadedLevelName);
+        Assert.Null(GameObject.Find("PauseMenu"));
+        Assert.NotNull(GameObject.Find("InAppHandler"));
+    }
+}
