@@ -28,7 +28,7 @@ public class InAppHandler : MonoBehaviour
     public static event Action ContinuePurchased = null;
     public static event Action<bool> AdStatusRecieved = null;
     public static event Action AirstrikePurchased = null;
-    private HUDScript mHud;
+    private HUDScript mHud { get { return FindObjectOfType<HUDScript>(); } }
  
     public void Start()
     {
@@ -205,6 +205,7 @@ public class InAppHandler : MonoBehaviour
         if (purchase.productId.Equals(InAppID_Airstike))
         {
             AchievementController.UnlockAchievement("YOUR_ACHIEVEMENT_ID");
+            AirstrikePurchased();
         }
 
         if (purchase.productId.Equals(InAppID_Cash1))

@@ -120,4 +120,97 @@ public class JobTests : IDisposable
         Assert.Null(GameObject.Find("PauseMenu"));
         Assert.NotNull(GameObject.Find("InAppHandler"));
     }
+
+    [Fact]
+    public void BillingStart_RestoresWhatIsOwnedOnce_RestorePurchaseQueriesAgain()
+    {
+        GoogleIAB.owned.UnionWith(new[] { "cos.250cash", "cos.noads", "costd.bulletrefill" });
+        int before = PreferenceManager.GetCash();
+        Host.Run(Host.FrameTime);
+        Assert.Equal(before + 250, PreferenceManager.GetCash());
+        Assert.True(InAppHandler.areAdsDisabled);
+        Assert.True(AdManager.AdsRemoved);
+        Assert.Equal("x5", Text("txtBullets").text);
+        Assert.Equal(new[] { "cos.noads" }, GoogleIAB.owned);
+
+        GoogleIAB.owned.Add("cos.50cash");
+        InAppHandler.initialize();
+        Assert.Equal(before + 250, PreferenceManager.GetCash());
+        Press("InAppHandler", "restorePurchase");
+        Assert.Equal(before + 300, PreferenceManager.GetCash());
+    }
+
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void RemoveAds_PaidOrAlreadyOwned_DisablesAdsAndHidesTheBanner(bool alreadyOwned)
+    {
+        Host.Run(Host.FrameTime);
+        AdManager.showAdmob();
+        GoogleIAB.approved = !alreadyOwned;
+        if (alreadyOwned)
+            GoogleIAB.owned.Add("cos.noads");
+        Press("InAppHandler", "Purchase_AdRemoval");
+        Assert.True(InAppHandler.areAdsDisabled);
+        Assert.True(AdManager.AdsRemoved);
+        Assert.False(AdMobBanner.showing);
+    }
+
+    [Fact]
+    public void OpenStore_MovesTheCameraToTheStoreScreen()
+    {
+        Host.Run(Host.FrameTime);
+        Press("InAppHandler", "OpenStore");
+        Assert.Equal(Constant.Scenes.Store, Constant.Current_Scene);
+        Assert.Equal(20, GameObject.Find("tk2dCamera").transform.position.x);
+    }
+
+    [Fact]
+    public void Airstrike_PaidUnlocksTheAchievementResumesAndStrikesASecondLater_OnceOnly()
+    {
+        Host.Run(Host.FrameTime);
+        GameObject pauseMenu = GameObject.Find("PauseMenu");
+        GoogleIAB.approved = true;
+        pauseMenu.SendMessage("onAirStrikePressed");
+        Assert.Equal(100.0, Social.reportedProgress["YOUR_ACHIEVEMENT_ID"]);
+        Assert.Null(GameObject.Find("PauseMenu"));
+        Host.Run(0.9f);
+        Assert.Null(GameObject.Find("Airstrike"));
+        Host.Run(0.2f);
+        Assert.NotNull(GameObject.Find("Airstrike"));
+
+        Social.reportedProgress.Clear();
+        GoogleIAB.owned.Clear();
+        pauseMenu.SetActive(true);
+        pauseMenu.SendMessage("onAirStrikePressed");
+        Assert.Empty(Social.reportedProgress);
+    }
+
+    [Fact]
+    public void BulletRefill_PaidIsConsumedAndRefillsFiveBulletsThroughTheHud()
+    {
+        Host.Run(Host.FrameTime);
+        PlayerControlScript player = GameObject.Find("topCenter").GetComponent<PlayerControlScript>();
+        player.counterBullet = 3;
+        player.transform.localScale = new Vector3(1.5f, 1.5f, 1.5f);
+        GoogleIAB.approved = true;
+        Press("InAppHandler", "Purchase_RestoreBullets");
+        Assert.Empty(GoogleIAB.owned);
+        Assert.True(Constant.isBulletsRefilled);
+        Assert.Equal(5, Constant.totalBullets);
+        Assert.Equal("x5", Text("txtBullets").text);
+        Assert.Equal(0, player.counterBullet);
+        Assert.Null(GameObject.Find("PauseMenu"));
+        Host.Run(0.5f);
+        Assert.Equal(1f, player.transform.localScale.x);
+    }
+
+    [Fact]
+    public void TestPurchase_IsConsumed()
+    {
+        GoogleIAB.owned.Add("android.test.purchased");
+        Host.Run(Host.FrameTime);
+        Press("InAppHandler", "cosumeAdTest");
+        Assert.Empty(GoogleIAB.owned);
+    }
 }

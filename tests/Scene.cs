@@ -7,6 +7,9 @@ public static class Scene
     {
         new GameObject("InAppHandler").AddComponent<InAppHandler>();
         new GameObject("Launcher").AddComponent<PlayHavenCustomHandler>();
+        GameObject storeScreen = new GameObject("StoreScreen");
+        storeScreen.transform.position = new Vector3(20, 0, 0);
+        Host.SetField(new GameObject("tk2dCamera").AddComponent<CameraScript>(), "storeScreen", storeScreen.transform);
 
         GameObject mainContainer = new GameObject("MainContainer");
         TextMesh containerCurrency = mainContainer.AddComponent<TextMesh>();
