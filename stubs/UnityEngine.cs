@@ -13,12 +13,12 @@ namespace UnityEngine
     {
         public virtual string name { get; set; }
 
-        public static T[] FindObjectsOfType<T>() where T : Component
+        public static T[] FindObjectsOfType<T>() where T : Object
         {
-            return Host.objects.Where(o => o.activeSelf).SelectMany(o => o.components.OfType<T>()).ToArray();
+            return Host.objects.Where(o => o.activeSelf).SelectMany(o => o.components.Prepend<Object>(o)).OfType<T>().ToArray();
         }
 
-        public static T FindObjectOfType<T>() where T : Component
+        public static T FindObjectOfType<T>() where T : Object
         {
             return FindObjectsOfType<T>().FirstOrDefault();
         }
