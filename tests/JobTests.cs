@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -138,6 +139,19 @@ public class JobTests : IDisposable
         Assert.Equal(before + 250, PreferenceManager.GetCash());
         Press("InAppHandler", "restorePurchase");
         Assert.Equal(before + 300, PreferenceManager.GetCash());
+    }
+
+    [Fact]
+    public void BillingNotSupported_IsLoggedAndQueriesNothing()
+    {
+        GoogleIAB.supported = false;
+        GoogleIAB.owned.Add("cos.noads");
+        StringWriter log = new StringWriter();
+        Console.SetOut(log);
+        Host.Run(Host.FrameTime);
+        Console.SetOut(new StreamWriter(Console.OpenStandardOutput()) { AutoFlush = true });
+        Assert.Contains("billingNotSupportedEvent: ", log.ToString());
+        Assert.False(InAppHandler.areAdsDisabled);
     }
 
     [Theory]
