@@ -170,12 +170,7 @@ namespace UnityEngine
         public static void LoadLevel(string name)
         {
             LoadLevelAdditive(name);
-            foreach (GameObject gone in Host.objects.Except(Host.kept).ToList())
-            {
-                gone.SetActive(false);
-                Host.objects.Remove(gone);
-                Host.invokes.RemoveAll(i => i.script.gameObject == gone);
-            }
+            Host.Remove(Host.objects.Except(Host.kept).ToList());
         }
 
         public static void LoadLevelAdditive(string name)
@@ -246,14 +241,20 @@ namespace UnityEngine
             type.GetField(field, BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target is Type ? null : target, value);
         }
 
-        // Ends the scene: every object is disabled and removed, pending invokes with it.
+        // Disables and removes the objects, their pending invokes with them, as leaving a level does.
+        internal static void Remove(List<GameObject> gone)
+        {
+            foreach (GameObject o in gone)
+                o.SetActive(false);
+            objects.RemoveAll(gone.Contains);
+            invokes.RemoveAll(i => gone.Contains(i.script.gameObject));
+        }
+
+        // Ends the scene: every object is removed, kept ones too.
         public static void Clear()
         {
-            foreach (GameObject o in objects)
-                o.SetActive(false);
-            objects.Clear();
+            Remove(objects.ToList());
             kept.Clear();
-            invokes.Clear();
         }
     }
 }
