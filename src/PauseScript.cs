@@ -123,15 +123,14 @@ public class PauseScript : MonoBehaviour {
 
     public void refillBullets()
     {
-        int count = 0;
         Constant.isBulletsRefilled = true;
         Constant.totalBullets = 5;
 
         TextMesh tx = GameObject.Find("txtBullets").GetComponent<TextMesh>();
         tx.text = "x" + Constant.totalBullets;
         Debug.Log("Going to update text from refillbullets pause script. total bullets are : "+Constant.totalBullets);
-        GameObject.Find("topCenter").gameObject.GetComponent<PlayerControlScript>().counterBullet = count;
-        GameObject.Find("topCenter").gameObject.GetComponent<PlayerControlScript>().startScaleDown();
+        GameObject.Find("topCenter").GetComponent<PlayerControlScript>().counterBullet = 0;
+        GameObject.Find("topCenter").GetComponent<PlayerControlScript>().startScaleDown();
         onResumePressed();
     }
 
