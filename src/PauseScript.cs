@@ -34,11 +34,11 @@ public class PauseScript : MonoBehaviour {
         hunterButton.SetActive(false);
         if (scores != null)
         {
-            scores.text = Constant.totalScore + (string.Empty);
+            scores.text = Constant.totalScore.ToString();
         }
         if (level != null)
         {
-            level.text = Constant.CURRENT_LEVEL + (string.Empty);
+            level.text = Constant.CURRENT_LEVEL.ToString();
         }
     }
 
