@@ -32,8 +32,8 @@ public class InAppHandler : MonoBehaviour
  
     public void Start()
     {
-        InAppHandler[] sceneADHandler = FindObjectsOfType<InAppHandler>();
-        foreach (InAppHandler handler in sceneADHandler)
+        InAppHandler[] sceneInAppHandlers = FindObjectsOfType<InAppHandler>();
+        foreach (InAppHandler handler in sceneInAppHandlers)
             print("Calling of InAppHandler : " + handler.gameObject.name);
  
         DontDestroyOnLoad(this);
